@@ -11,9 +11,9 @@ namespace Axiom
 	public class Piece
 	{
 		PieceType type;
-		Player owner;
+		GameDefinitions.Player owner;
 
-		public Piece(PieceType type, Player owner)
+		public Piece(PieceType type, GameDefinitions.Player owner)
 		{
 			this.type = type;
 			this.owner = owner;
@@ -25,7 +25,7 @@ namespace Axiom
 			set{type = value;}
 		}
 
-		public Player Owner
+		public GameDefinitions.Player Owner
 		{
 			get{return owner;}
 			set{owner = value;}
