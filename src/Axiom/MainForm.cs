@@ -386,23 +386,31 @@ namespace Axiom
         }
 
         /// <summary>
-        /// Shows the position and whose turn it is; then the computer's side gets its search once
-        /// the window has painted, and a person's only move, a pass, is made.
+        /// Shows the position, and whose turn it is or how the game ended.
         /// </summary>
-        private void Ready()
+        private void ShowPosition()
         {
             boardPictureBox.Invalidate();
             passMenuItem.Enabled = !game.IsOver && !IsComputerToMove && game.MovesList.PassMovePresent;
             if (game.IsOver)
                 turnStatusBarPanel.Text = OutcomeText();
             else
-            {
                 turnStatusBarPanel.Text = String.Format("{0} {1} to move", game.TurnOrder.TurnNumberString, game.CurrentPlayer.Name);
-                if (IsComputerToMove)
-                    computerTimer.Start();
-                else if (game.MovesList.PassIsOnlyMove)
-                    MakeMove(game.MovesList[0], true);
-            }
+        }
+
+        /// <summary>
+        /// Shows the position; then the computer's side gets its search once the window has
+        /// painted, and a person's only move, a pass, is made.
+        /// </summary>
+        private void Ready()
+        {
+            ShowPosition();
+            if (game.IsOver)
+                return;
+            if (IsComputerToMove)
+                computerTimer.Start();
+            else if (game.MovesList.PassIsOnlyMove)
+                MakeMove(game.MovesList[0], true);
         }
 
         private string OutcomeText()
@@ -556,12 +564,16 @@ namespace Axiom
             moveHistory.KeyDown(boardPictureBox);
         }
 
+        /// <summary>
+        /// After a replay: the position is shown, and nobody is made to move until a move is made
+        /// from it or the sides are chosen again.
+        /// </summary>
         private void Restart(bool generateMoves)
         {
             computerTimer.Stop();
             if (generateMoves && !game.CheckGameOver())
                 game.GenerateMoves();
-            Ready();
+            ShowPosition();
         }
 
         #endregion
