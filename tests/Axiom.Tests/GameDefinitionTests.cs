@@ -78,9 +78,10 @@ namespace Axiom.Tests
             Assert.StartsWith("Keep your pieces", definition.Strategy.Text);
             Assert.Equal("true", definition.Options["animate captures"]);
             Assert.Null(definition.Options["no such option"]);
-            Assert.Equal(new[] { "Disc Duel", "Disc Duel, small board" }, definition.Variants.Select(v => v.Title));
+            Assert.Equal(new[] { "Disc Duel", "-", "Disc Duel, small board" }, definition.Variants.Select(v => v.Title));
+            Assert.True(definition.Variants[1].IsSeparator);
 
-            game.Select(definition, definition.Variants[1]);
+            game.Select(definition, definition.Variants[2]);
             game.Start();
 
             Assert.Equal("Disc Duel, small board", game.Title);
