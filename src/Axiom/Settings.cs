@@ -40,10 +40,11 @@ namespace Axiom
 
         #endregion
 
+        // Read from the file each time, so that a changed .config counts from the next dialog on.
         private static string AppSetting(string key)
         {
-            string value = ConfigurationManager.AppSettings[key];
-            return value == null ? "" : value;
+            KeyValueConfigurationElement setting = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[key];
+            return setting == null ? "" : setting.Value;
         }
     }
 }
