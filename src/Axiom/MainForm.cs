@@ -561,7 +561,9 @@ namespace Axiom
 
         private void moveHistoryListView_KeyDown(object sender, KeyEventArgs e)
         {
-            moveHistory.KeyDown(boardPictureBox);
+            // MoveHistory keeps the selection of an earlier game's list, which New Game empties.
+            if (moveHistoryListView.Items.Count > 0)
+                moveHistory.KeyDown(boardPictureBox);
         }
 
         /// <summary>
