@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Text;
 using GameDefinitions;
 using Xunit;
 
@@ -93,6 +95,23 @@ namespace Axiom.Tests
             Assert.Equal("Block", game.Board.Position("b1").Piece.Type.Name);
             // The texts are the game's, as the variant has none of its own.
             Assert.Equal("Made as the sample game of this program.", definition.History.Text);
+        }
+
+        [Fact]
+        public void ExportForthWritesPositionsPlayersPiecesTurnOrderAndSetup()
+        {
+            Game game = new Game(Sample.Path);
+            MemoryStream memory = new MemoryStream();
+            using (StreamWriter outputStream = new StreamWriter(memory))
+                game.GameDefinition.StreamAsForth(outputStream);
+            string[] lines = Encoding.UTF8.GetString(memory.ToArray()).Replace("\r", "").Split('\n');
+
+            string[] expected = { "{positions", "\t{position}\ta4 10 10 70 70", "\t{dummy}\toff", "positions}",
+                "{players", "\t{player}\tWhite", "\t{player}\tBlack", "players}", "{pieces", "\t{piece}\tDisc", "\t{piece}\tBlock", "pieces}",
+                "{turn-order", "\t{repeat}", "\t{turn}\tWhite", "\t{turn}\tBlack", "turn-order}",
+                "{board-setup", "\t{setup}\tWhite Disc a1", "\t{setup}\tBlack Block a4", "board-setup}" };
+            Assert.Equal(expected, lines.Where(l => expected.Contains(l)));
+            Assert.Equal(15, lines.Count(l => l.StartsWith("\t{position}") || l.StartsWith("\t{dummy}")));
         }
 
         [Fact]
