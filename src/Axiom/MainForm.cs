@@ -567,8 +567,8 @@ namespace Axiom
         }
 
         /// <summary>
-        /// After a replay: the position is shown, and nobody is made to move until a move is made
-        /// from it or the sides are chosen again.
+        /// After a replay: the position is shown and its moves listed; the computer does not move
+        /// from it until the sides are chosen again (a person's side may move at once).
         /// </summary>
         private void Restart(bool generateMoves)
         {
