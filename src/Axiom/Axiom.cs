@@ -223,13 +223,14 @@ namespace Axiom
                 referencePlayer = (currentSide != null) ? currentSide : new Player(CurrentPlayer);
             else if (sides.Count == 2)
             {
-                TurnOrder to = turnOrder;
+                TurnOrder to = turnOrder.Clone();
+                Player side = currentSide;
                 // If the turn belongs to a non-side, the turn order is advanced until it reaches a
-                // side. This moves the live turn order, since to is the same object.
-                while (currentSide == null)
+                // side. A copy is advanced, so the live turn order and side to move stay unchanged.
+                while (side == null)
                 {
                     to.Advance();
-                    sides.TryGetValue(to.Player.Ordinal, out currentSide);
+                    sides.TryGetValue(to.Player.Ordinal, out side);
                 }
                 // A loss for the side to move is reported as a win for the other side, found by
                 // advancing past the current side.
@@ -237,7 +238,7 @@ namespace Axiom
                 {
                     result = AxiomEngine.GameResult.WIN_SCORE;
                     referencePlayer = null;
-                    while (referencePlayer == null || referencePlayer == currentSide)
+                    while (referencePlayer == null || referencePlayer == side)
                     {
                         to.Advance();
                         sides.TryGetValue(to.Player.Ordinal, out referencePlayer);
@@ -245,7 +246,7 @@ namespace Axiom
                 }
                 else
                 {
-                    referencePlayer = currentSide;
+                    referencePlayer = side;
                 }
             }
             else
@@ -444,6 +445,11 @@ namespace Axiom
             }
         }
         
+        public TurnOrder Clone()
+        {
+            return (TurnOrder)MemberwiseClone();
+        }
+
         public void Advance()
         {
             // Selects the next player.  The turn number increments after the last player acts in any turn.

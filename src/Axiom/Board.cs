@@ -130,8 +130,6 @@ namespace Axiom
 
             string error;
 
-            AxiomEngine.GenerateMoves(out error);
-
             Move move;
 
             // Asks the engine for one move per call until it reports no more; each reply is the

@@ -243,14 +243,17 @@ namespace Axiom
 			{
 				string rawTimes = Settings.TimeValues;
 				string[] rawTimesArray = rawTimes.Split(',');
-				// Only a list of exactly 11 values replaces the table, so no track bar position is
-				// left without a time; any other count keeps the current values. A non-numeric
-				// entry makes int.Parse throw part way through the copy.
+				// Only a list of exactly 11 numbers replaces the table, so no track bar position is
+				// left without a time; any other list keeps the current values.
 				if(rawTimesArray.Length==11)
 				{
+					int[] times = new int[11];
 					int i = 0;
 					foreach(string s in rawTimesArray)
-						thinkingTimes[i++]=int.Parse(s);
+						if(int.TryParse(s, out times[i]))
+							++i;
+					if(i==11)
+						times.CopyTo(thinkingTimes, 0);
 				}			
 			}
 
@@ -293,13 +296,13 @@ namespace Axiom
 		}
 
 		/// <summary>
-		/// Returns thinkingTimes.Length, 11, when the time is not in the table, so a saved time has
-		/// to match one entry exactly.
+		/// Returns the last position, 10, when the time is not in the table, as the track bar has
+		/// no position past it.
 		/// </summary>
 		private int ThinkingTimeToIndex(int thinkingTime)
 		{
 			int index;
-			for(index=0;index < thinkingTimes.Length;++index)
+			for(index=0;index < thinkingTimes.Length-1;++index)
 			{
 				if(thinkingTimes[index]==thinkingTime)
 					break;

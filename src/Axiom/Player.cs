@@ -51,7 +51,7 @@ namespace Axiom
     /// </summary>
     public class ChooseSides : Form
     {
-        ListBox.SelectedObjectCollection sideSelections;
+        System.Collections.ArrayList sideSelections;
 
         private ListBox playerList;
         private System.Windows.Forms.Button chooseSidesOK;
@@ -85,7 +85,7 @@ namespace Axiom
         /// <summary>
         /// Null until OK is clicked; after Cancel it stays null or keeps the earlier selection.
         /// </summary>
-        public ListBox.SelectedObjectCollection SideSelections
+        public System.Collections.ArrayList SideSelections
         {
             get
             {
@@ -98,7 +98,7 @@ namespace Axiom
         /// </summary>
         private void chooseSidesOK_Click(object sender, EventArgs e)
         {
-            sideSelections = playerList.SelectedItems;
+            sideSelections = new System.Collections.ArrayList(playerList.SelectedItems);
         }
 
         #region Windows Form Designer generated code

@@ -201,7 +201,7 @@ int DLL_MakeAMove(const char *move)
     return Apply(move);
 }
 
-/* The first call starts a listing; each later one hands out a move, then "" at the end. */
+/* Each call hands out the next move of the listing, which the first call makes; then "" at the end. */
 int DLL_GenerateMoves(char *moveBuffer)
 {
     moveBuffer[0] = '\0';
@@ -210,7 +210,7 @@ int DLL_GenerateMoves(char *moveBuffer)
         ListMoves();
         listed = 0;
     }
-    else if (listed < moveCount)
+    if (listed < moveCount)
         strcpy(moveBuffer, moves[listed++]);
     else
         listed = -1;

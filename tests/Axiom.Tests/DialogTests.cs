@@ -84,6 +84,21 @@ namespace Axiom.Tests
         }
 
         [Fact]
+        public void ComputerOpponentOpensOnATimeItsTableLacks()
+        {
+            Settings.ThinkingTime = 7000;
+            try
+            {
+                using (ComputerOpponent computerOpponent = new ComputerOpponent())
+                    Assert.Equal(10, ThinkingTimePosition(computerOpponent));
+            }
+            finally
+            {
+                Settings.ThinkingTime = 5000;
+            }
+        }
+
+        [Fact]
         public void ComputerOpponentGivesTheChosenTimeStrengthAndVariety()
         {
             using (ComputerOpponent computerOpponent = new ComputerOpponent())
