@@ -27,9 +27,8 @@ namespace LexicalAnalyzer
 
 		public Lexer(string fileName)
 		{
-			// Opened read-only; the reader is never closed by this class.
-			FileStream fileStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
-			reader = new StreamReader(fileStream);
+			// Read whole and closed at once; the reader works on the copy in memory.
+			reader = new StreamReader(new MemoryStream(File.ReadAllBytes(fileName)));
 			// Class table covers ASCII only; characters at or above 0x80 are masked into it by
 			// get_cclass.
 			cclasses = new int[0x80];
@@ -88,9 +87,9 @@ namespace LexicalAnalyzer
 		private int get_cclass(StreamReader reader)
 		{
 			c = getch(reader);
-			// Read() returns -1 at end of stream, which casts to 0xFFFF; as a signed byte that is
-			// negative and maps to the EOF class.
-			if (unchecked((sbyte)c >= 0))
+			// Read() returns -1 at end of stream, which casts to 0xFFFF and maps to the EOF class;
+			// every other character is masked into the class table.
+			if (c != '\uffff')
 			{
 				if (c == '\n')
 					theLineNumber++;

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using GameDefinitions;
 using Xunit;
 
@@ -124,6 +125,19 @@ namespace Axiom.Tests
                 " (dimensions (\"a/b\" (10 0)) (\"1/2\" (0 10))))) (piece (name P)) (board-setup (C (P a1))))";
             Exception definition = Assert.Throws<Exception>(() => new Game(Sample.WriteZrf(unknownPlayer)));
             Assert.Equal("\"C\" found in \"board-setup\" is not a defined player.", definition.Message);
+
+            // A string still open at the end of the file is reported, not read for ever.
+            Task<Exception> openString = Task.Run(() => Record.Exception(() => new Game(Sample.WriteZrf("(game\n (title \"Open)\n"))));
+            Assert.True(openString.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal("Expecting \"RightParen\", found \"_UNKNOWN_\" at line 3", openString.Result.Message);
+        }
+
+        [Fact]
+        public void AccentedLettersInCommentsAndStringsAreRead()
+        {
+            string accented = "; Café\n(game (title \"Duel à la café\") (engine \"axiom.dll\") (players A B) (turn-order A B)" +
+                " (board (grid (start-rectangle 0 0 10 10) (dimensions (\"a/b\" (10 0)) (\"1/2\" (0 10))))) (piece (name P)) (board-setup (A (P a1))))";
+            Assert.Equal("Duel à la café", new Game(Sample.WriteZrf(accented)).Title);
         }
     }
 }
