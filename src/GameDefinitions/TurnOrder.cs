@@ -61,7 +61,7 @@ namespace GameDefinitions
 					{ // player of-type player intersect
 						// Three children: player, for-player player and an of-type name, in that
 						// order.
-						turnOrder.Add(new TurnEntry(aPlayer, players[stratNodes[1].FirstChild.Value], stratNodes[2].FirstChild.Value));
+						turnOrder.Add(new TurnEntry(aPlayer, Player(stratNodes[1].FirstChild.Value, players), stratNodes[2].FirstChild.Value));
 					};
 				}
 				else if (strat.Name == ((ZRF_Parser.NodeType)ZRF_Parser.NodeType.Ident).ToString())
