@@ -3,7 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading.Tasks;
+using System.Threading;
 using GameDefinitions;
 using Xunit;
 
@@ -127,9 +127,11 @@ namespace Axiom.Tests
             Assert.Equal("\"C\" found in \"board-setup\" is not a defined player.", definition.Message);
 
             // A string still open at the end of the file is reported, not read for ever.
-            Task<Exception> openString = Task.Run(() => Record.Exception(() => new Game(Sample.WriteZrf("(game\n (title \"Open)\n"))));
-            Assert.True(openString.Wait(TimeSpan.FromSeconds(10)));
-            Assert.Equal("Expecting \"RightParen\", found \"_UNKNOWN_\" at line 3", openString.Result.Message);
+            Exception openString = null;
+            Thread open = new Thread(() => openString = Record.Exception(() => new Game(Sample.WriteZrf("(game\n (title \"Open)\n")))) { IsBackground = true };
+            open.Start();
+            Assert.True(open.Join(TimeSpan.FromSeconds(10)));
+            Assert.Equal("Expecting \"RightParen\", found \"_UNKNOWN_\" at line 3", openString.Message);
         }
 
         [Fact]
