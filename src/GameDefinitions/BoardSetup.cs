@@ -43,7 +43,7 @@ namespace GameDefinitions
 							string posStr = exp2[j].FirstChild.Value;
 							// Numeric entries are counts rather than squares, and "off" in first
 							// place marks off-board pieces; neither makes a placement.
-							if (exp2[j].Name != ((ZRF_Parser.NodeType)ZRF_Parser.NodeType.Number).ToString() &&
+							if (exp2[j].Name != ZRF_Parser.NodeType.Number.ToString() &&
 								!(j==1 && posStr=="off"))
 							{
 								Position position = positions[posStr];

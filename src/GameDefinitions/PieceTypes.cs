@@ -83,7 +83,7 @@ namespace GameDefinitions
 			foreach (XmlNode item in imageItems)
 			{
 				string value = item.FirstChild.Value;
-				if (item.Name == ((Parser.ZRF_Parser.NodeType)Parser.ZRF_Parser.NodeType.String).ToString())
+				if (item.Name == Parser.ZRF_Parser.NodeType.String.ToString())
 					imageDef.Images.Add(new ImageFile(basePath, value));
 				else
 				{

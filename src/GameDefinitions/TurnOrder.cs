@@ -28,7 +28,7 @@ namespace GameDefinitions
 			// for-player::
 			foreach (XmlNode strat in turnOrders)
 			{
-				if (strat.Name == ((ZRF_Parser.NodeType)ZRF_Parser.NodeType.Expr).ToString())
+				if (strat.Name == ZRF_Parser.NodeType.Expr.ToString())
 				{
 					// Expr turn Ident [for-player Ident | of-type Ident]
 					XmlNodeList stratNodes = strat.ChildNodes;
@@ -64,7 +64,7 @@ namespace GameDefinitions
 						turnOrder.Add(new TurnEntry(aPlayer, Player(stratNodes[1].FirstChild.Value, players), stratNodes[2].FirstChild.Value));
 					};
 				}
-				else if (strat.Name == ((ZRF_Parser.NodeType)ZRF_Parser.NodeType.Ident).ToString())
+				else if (strat.Name == ZRF_Parser.NodeType.Ident.ToString())
 				{
 					// repeat
 					if(strat.FirstChild.Value=="repeat")

@@ -82,31 +82,31 @@ namespace LexicalAnalyzer
 			// Digits
 			set_cclass_range((int)CC.Digit, '0', '9');
 
-			cclasses[(int)';']  = (int)CC.Semicolon;
-			cclasses[(int)' ']  = (int)CC.White;
-			cclasses[(int)'\t'] = (int)CC.White;
-			cclasses[(int)'\n'] = (int)CC.Newline;
-			cclasses[(int)'\r'] = (int)CC.CR;
-			cclasses[(int)'(']  = (int)CC.LeftParen;
-			cclasses[(int)')']  = (int)CC.RightParen;
-			cclasses[(int)'"']  = (int)CC.DoubleQuote;
-			cclasses[(int)'_']  = (int)CC.SpecialChar;
-			cclasses[(int)'?']  = (int)CC.SpecialChar;
-			cclasses[(int)'-']  = (int)CC.Dash;
-			cclasses[(int)'$']  = (int)CC.DollarSign;
+			cclasses[';']  = (int)CC.Semicolon;
+			cclasses[' ']  = (int)CC.White;
+			cclasses['\t'] = (int)CC.White;
+			cclasses['\n'] = (int)CC.Newline;
+			cclasses['\r'] = (int)CC.CR;
+			cclasses['(']  = (int)CC.LeftParen;
+			cclasses[')']  = (int)CC.RightParen;
+			cclasses['"']  = (int)CC.DoubleQuote;
+			cclasses['_']  = (int)CC.SpecialChar;
+			cclasses['?']  = (int)CC.SpecialChar;
+			cclasses['-']  = (int)CC.Dash;
+			cclasses['$']  = (int)CC.DollarSign;
 				
 			// Punctuation without a token of its own, valid only inside comments, where every
 			// class but CR, newline and EOF continues the comment.
-			cclasses[(int)'!']  = (int)CC.AnyButCRLF;
-			cclasses[(int)'#']  = (int)CC.AnyButCRLF;
+			cclasses['!']  = (int)CC.AnyButCRLF;
+			cclasses['#']  = (int)CC.AnyButCRLF;
 			set_cclass_range((int)CC.AnyButCRLF, '%', '\'');
 			set_cclass_range((int)CC.AnyButCRLF, '*', ',');
 			set_cclass_range((int)CC.AnyButCRLF, '.', '/');
-			cclasses[(int)':']  = (int)CC.AnyButCRLF;
+			cclasses[':']  = (int)CC.AnyButCRLF;
 			set_cclass_range((int)CC.AnyButCRLF, '<', '>');
-			cclasses[(int)'@']  = (int)CC.AnyButCRLF;
+			cclasses['@']  = (int)CC.AnyButCRLF;
 			set_cclass_range((int)CC.AnyButCRLF, '[', '^');
-			cclasses[(int)'`']  = (int)CC.AnyButCRLF;
+			cclasses['`']  = (int)CC.AnyButCRLF;
 			set_cclass_range((int)CC.AnyButCRLF, '{', '~');
 		}
 

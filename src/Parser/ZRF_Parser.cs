@@ -79,7 +79,7 @@ namespace Parser
 
 		public XmlElement Expr(XmlElement parent)
 		{
-			XmlElement theCurrentElement = zrfDoc.CreateElement(((NodeType)NodeType.Expr).ToString());
+			XmlElement theCurrentElement = zrfDoc.CreateElement(NodeType.Expr.ToString());
 			EXPECT((int)ZRF_Lexer.Token.LeftParen);
 			Elements(theCurrentElement);
 			EXPECT((int)ZRF_Lexer.Token.RightParen);
@@ -174,7 +174,7 @@ namespace Parser
 		{
 			// The keyword test only applies when the expression starts with a non-empty Ident;
 			// other heads stay as plain Expr nodes.
-			if (expressionElement.FirstChild.Name == ((NodeType)NodeType.Ident).ToString()
+			if (expressionElement.FirstChild.Name == NodeType.Ident.ToString()
 				&& expressionElement.FirstChild.HasChildNodes
 				&& IsReservedName(expressionElement.FirstChild.FirstChild.Value))
 			{
