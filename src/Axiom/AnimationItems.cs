@@ -197,7 +197,6 @@ namespace Axiom
 
     private void SetAnimationEndpoints()
     {
-      Position p = game.Board.Position( movePrimitive.FromPosition.Ordinal );
       animationPoint.X = movePrimitive.FromPosition.Left + ( movePrimitive.FromPosition.Width - animationPiece.Width + 1 ) / 2;
       animationPoint.Y = movePrimitive.FromPosition.Top + ( movePrimitive.FromPosition.Height - animationPiece.Height + 1 ) / 2;
       animationEndpoint.X = movePrimitive.ToPosition.Left + ( movePrimitive.ToPosition.Width - animationPiece.Width + 1 ) / 2;

@@ -241,8 +241,7 @@ namespace Axiom
 				timeUnitsLabel.Text = Settings.TimeUnits;
 			if(Settings.TimeValues!="")
 			{
-				string rawTimes = Settings.TimeValues;
-				string[] rawTimesArray = rawTimes.Split(',');
+				string[] rawTimesArray = Settings.TimeValues.Split(',');
 				// Only a list of exactly 11 numbers replaces the table, so no track bar position is
 				// left without a time; any other list keeps the current values.
 				if(rawTimesArray.Length==11)

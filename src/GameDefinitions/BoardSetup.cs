@@ -47,7 +47,7 @@ namespace GameDefinitions
 								!(j==1 && posStr=="off"))
 							{
 								Position position = positions[posStr];
-								if (positions[posStr] == null)
+								if (position == null)
 									throw new Exception(string.Format("Position \"{0}\" found in \"board-setup\" is not a legal position.", posStr));
 								boardSetup.Add(new Placement(player, pieceType, position));
 							}

@@ -21,11 +21,9 @@ namespace GameDefinitions
 				boardKillPositions = variant.GameNode.SelectNodes("board/kill-positions");
 			if (boardKillPositions != null)
 			{
-				XmlNodeList kills;
-				foreach (XmlNode strategy in boardKillPositions)
+				foreach (XmlNode killPositionsNode in boardKillPositions)
 				{
-					kills = strategy.ChildNodes;
-					foreach (XmlNode kill in kills)
+					foreach (XmlNode kill in killPositionsNode.ChildNodes)
 						killPositions.Add(kill.FirstChild.Value, true);
 				}
 			}

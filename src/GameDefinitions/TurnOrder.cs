@@ -71,8 +71,7 @@ namespace GameDefinitions
 						repeatOffset = turnOrder.Count;
 					else // Ident player
 					{
-						Player aPlayer = Player(strat.FirstChild.Value, players);
-						turnOrder.Add(new TurnEntry(aPlayer));
+						turnOrder.Add(new TurnEntry(Player(strat.FirstChild.Value, players)));
 					};
 				};
 			}

@@ -58,7 +58,7 @@ namespace GameDefinitions
 
             XmlNode node = zrfDoc.SelectSingleNode("ZRF/game/title/String/text()");
             if (node == null)
-                throw new Exception(string.Format("Game title not found."));
+                throw new Exception("Game title not found.");
             string text = node.Value;
             // The text node sits under String, title and then the game or variant node, so three
             // parent steps reach that node.

@@ -64,7 +64,6 @@ namespace Parser
 
 		public XmlElement Section(XmlElement parent)
 		{
-			string theText = tokenText;
 			if (NEXT_TOKEN_IS((int)ZRF_Lexer.Token.LeftParen))
 			{
 				// <Expr>
