@@ -390,21 +390,21 @@ namespace Axiom
             if (score >= -1000 && score <= 1000)
                 result = ScoreClass.CloseGame;
             else if (score > 0)
-                result = (score <= 2130000000 - 150) ? ScoreClass.GoodForSideToMove : ((score == 2130000000) ? ScoreClass.Win : ScoreClass.WinInX);
+                result = (score <= (int)AxiomEngine.GameResult.WIN_SCORE - 150) ? ScoreClass.GoodForSideToMove : ((score == (int)AxiomEngine.GameResult.WIN_SCORE) ? ScoreClass.Win : ScoreClass.WinInX);
             else
-                result = (score >= -2130000000 + 150) ? ScoreClass.BadForSideToMove : ((score == -2140000000) ? ScoreClass.Unknown : ((score == -2130000000) ? ScoreClass.Loss : ScoreClass.LossInX));
+                result = (score >= (int)AxiomEngine.GameResult.LOSS_SCORE + 150) ? ScoreClass.BadForSideToMove : ((score == (int)AxiomEngine.GameResult.UNKNOWN_SCORE) ? ScoreClass.Unknown : ((score == (int)AxiomEngine.GameResult.LOSS_SCORE) ? ScoreClass.Loss : ScoreClass.LossInX));
             return result;
         }
 
         public int MovesToWin(int score)
         {
-            return 2130000000 - score;
+            return (int)AxiomEngine.GameResult.WIN_SCORE - score;
         }
 
         public int MovesToLose(int score)
         {
             // For LossInX scores, for example -2129999995 gives 5.
-            return 2130000000 + score;
+            return score - (int)AxiomEngine.GameResult.LOSS_SCORE;
         }
 
 		#endregion
