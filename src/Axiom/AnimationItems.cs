@@ -38,13 +38,13 @@ namespace Axiom
         AnimationItem ai = animationItemFactory.NewAnimationItem( movePrimitive , isFirst );
         // A human's first slide is not replayed, because the cast assumes the factory made a
         // MoveAnimationItem for every slide.
-        if ( isHuman && isFirst==true && movePrimitive.IsMove ) ((MoveAnimationItem)ai).Disable = true;
+        if ( isHuman && isFirst && movePrimitive.IsMove ) ((MoveAnimationItem)ai).Disable = true;
         animationItems.Add( ai );
         if ( movePrimitive.IsMove && movePrimitive.IsCapturing )
         {
-          MoveCaptureAnimationItem mcais = animationItemFactory.NewMoveCaptureAnimationItem( movePrimitive , isFirst );
-          ((MoveAnimationItem)ai).MoveCaptureAnimationItem = mcais;
-          animationItems.Add( mcais );
+          MoveCaptureAnimationItem moveCaptureAnimationItem = animationItemFactory.NewMoveCaptureAnimationItem( movePrimitive , isFirst );
+          ((MoveAnimationItem)ai).MoveCaptureAnimationItem = moveCaptureAnimationItem;
+          animationItems.Add( moveCaptureAnimationItem );
         }
         isFirst = false;
       }

@@ -128,7 +128,7 @@ namespace Axiom
                 position.Moves.Clear();
             }
 
-            string error;
+            string moveText;
 
             Move move;
 
@@ -136,16 +136,16 @@ namespace Axiom
             // move text itself.
             for (;;)
             {
-                AxiomEngine.GenerateMoves(out error);
+                AxiomEngine.GenerateMoves(out moveText);
 
-                if (error == "")
+                if (moveText == "")
                     break;
 
-                move = new Move(gameDefinition, error);
+                move = new Move(gameDefinition, moveText);
 
                 // A pass goes into the list but is attached to no position, because it has no key
                 // square.
-                if (error == "Pass")
+                if (moveText == "Pass")
                     movesList.PassMovePresent = true;
                 else
                     ((Position)positions[move.KeyMovePosition1.Ordinal]).AddMove(move);

@@ -676,7 +676,7 @@ namespace Axiom
                 Settings.AnimateCreations = options.AnimateCreations;
                 Settings.AnimateAllCreations = options.AnimateAllCreations;
                 Settings.AnimateCaptures = options.AnimateCaptures;
-                Settings.HighlightMovable = options.HighLightMovable;
+                Settings.HighlightMovable = options.HighlightMovable;
                 boardPictureBox.Invalidate();
             }
         }

@@ -128,7 +128,7 @@ namespace Axiom
             this.animateMovesCheckBox.TabIndex = 10;
             this.animateMovesCheckBox.Text = "Animate Piece Movement";
             this.animateMovesCheckBox.UseVisualStyleBackColor = true;
-            this.animateMovesCheckBox.CheckedChanged += new System.EventHandler(this.animatePieceMovementCheckBox_CheckedChanged);
+            this.animateMovesCheckBox.CheckedChanged += new System.EventHandler(this.animateMovesCheckBox_CheckedChanged);
             // 
             // animateFirstMoveRadioButton
             // 
@@ -319,7 +319,7 @@ namespace Axiom
             }
         }
 
-        public bool HighLightMovable
+        public bool HighlightMovable
         {
             get { 
                 return highlightMovableCheckBox.Checked; 
@@ -330,7 +330,7 @@ namespace Axiom
         /// Keeps the radio buttons enabled only while move animation is on, so the user cannot
         /// change an option that has no effect.
         /// </summary>
-        private void animatePieceMovementCheckBox_CheckedChanged(object sender, EventArgs e)
+        private void animateMovesCheckBox_CheckedChanged(object sender, EventArgs e)
         {
             animateFirstMoveRadioButton.Enabled = animateMovesCheckBox.Checked;
             animateAllMovesRadioButton.Enabled = animateMovesCheckBox.Checked;

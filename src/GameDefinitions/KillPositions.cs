@@ -37,7 +37,7 @@ namespace GameDefinitions
 		public bool this[string name]
 		{
 			// Unknown names read as false, since the indexer returns null for missing keys.
-			get{return killPositions[name]==null ? false : true;}
+			get{return killPositions[name]!=null;}
 		}
 
 		public IEnumerator GetEnumerator()

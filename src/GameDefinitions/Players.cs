@@ -88,7 +88,7 @@ namespace GameDefinitions
 	{
 		private bool isNeutral;
 
-		public Player(string Name, int Ordinal):base(Name, Ordinal)
+		public Player(string name, int ordinal):base(name, ordinal)
 		{
 			isNeutral = false;
 		}

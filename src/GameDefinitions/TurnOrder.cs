@@ -21,61 +21,61 @@ namespace GameDefinitions
 			turnOrder = new ArrayList();
 			// With no "repeat" keyword the whole list repeats from its first entry.
 			repeatOffset = 0;
-			// strategy::(turn-order::(
+			// game::(turn-order::(
 			XmlNodeList turnOrders = variant.VariantNode.SelectNodes("turn-order/*");
 			if ( turnOrders.Count == 0 )
 				turnOrders = variant.GameNode.SelectNodes("turn-order/*");
 			// for-player::
-			foreach (XmlNode strat in turnOrders)
+			foreach (XmlNode entryNode in turnOrders)
 			{
-				if (strat.Name == ZRF_Parser.NodeType.Expr.ToString())
+				if (entryNode.Name == ZRF_Parser.NodeType.Expr.ToString())
 				{
 					// Expr turn Ident [for-player Ident | of-type Ident]
-					XmlNodeList stratNodes = strat.ChildNodes;
-					Player aPlayer = Player(stratNodes[0].FirstChild.Value, players);
+					XmlNodeList entryParts = entryNode.ChildNodes;
+					Player aPlayer = Player(entryParts[0].FirstChild.Value, players);
 					// Two children is either "for-player P" or "of-type T"; which one is decided
 					// by whether the second name is a known player.
-					if (stratNodes.Count == 2)
+					if (entryParts.Count == 2)
 					{
 						// player for-player or player of-type
-						Player player2 = null;
+						Player forPlayer = null;
 						// The players indexer returns null for unknown names, so this catch only
 						// guards against a key lookup throwing.
 						try
 						{
-							player2 = players[stratNodes[1].FirstChild.Value];
+							forPlayer = players[entryParts[1].FirstChild.Value];
 						}
 						catch
 						{
-						};
-						if(player2 != null)
+						}
+						if(forPlayer != null)
 						{
-							turnOrder.Add(new TurnEntry(aPlayer, player2));
+							turnOrder.Add(new TurnEntry(aPlayer, forPlayer));
 						}
 						else
 						{ // player of-type
-							turnOrder.Add(new TurnEntry(aPlayer, stratNodes[1].FirstChild.Value));
-						};
+							turnOrder.Add(new TurnEntry(aPlayer, entryParts[1].FirstChild.Value));
+						}
 					}
 					else
 					{ // player of-type player intersect
 						// Three children: player, for-player player and an of-type name, in that
 						// order.
-						turnOrder.Add(new TurnEntry(aPlayer, Player(stratNodes[1].FirstChild.Value, players), stratNodes[2].FirstChild.Value));
-					};
+						turnOrder.Add(new TurnEntry(aPlayer, Player(entryParts[1].FirstChild.Value, players), entryParts[2].FirstChild.Value));
+					}
 				}
-				else if (strat.Name == ZRF_Parser.NodeType.Ident.ToString())
+				else if (entryNode.Name == ZRF_Parser.NodeType.Ident.ToString())
 				{
 					// repeat
-					if(strat.FirstChild.Value=="repeat")
+					if(entryNode.FirstChild.Value=="repeat")
 						repeatOffset = turnOrder.Count;
 					else // Ident player
 					{
-						turnOrder.Add(new TurnEntry(Player(strat.FirstChild.Value, players)));
-					};
-				};
+						turnOrder.Add(new TurnEntry(Player(entryNode.FirstChild.Value, players)));
+					}
+				}
 			}
-			// ))::strategy
+			// ))::game
 		}
 
 		public int RepeatOffset

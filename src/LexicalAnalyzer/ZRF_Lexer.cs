@@ -118,7 +118,7 @@ namespace LexicalAnalyzer
 
 		protected override bool IsAccepting(int state)
 		{
-			return state >= ACCEPT ? true : false;
+			return state >= ACCEPT;
 		}
 
 		protected override int Action(int accepting_state)

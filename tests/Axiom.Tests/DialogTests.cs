@@ -127,7 +127,7 @@ namespace Axiom.Tests
                 Assert.False(Control<RadioButton>(options, "animateAllMovesRadioButton").Enabled);
                 Assert.True(Control<RadioButton>(options, "animateAllCreationsRadioButton").Enabled);
                 Assert.Equal(new[] { false, false, true, true, true, true },
-                    new[] { options.AnimateMoves, options.AnimateAllMoves, options.AnimateCreations, options.AnimateAllCreations, options.AnimateCaptures, options.HighLightMovable });
+                    new[] { options.AnimateMoves, options.AnimateAllMoves, options.AnimateCreations, options.AnimateAllCreations, options.AnimateCaptures, options.HighlightMovable });
             }
         }
     }
