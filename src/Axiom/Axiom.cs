@@ -516,7 +516,7 @@ namespace Axiom
 	}
     #endregion
 
-    #region MoveMenuItem
+    #region MovesMenuItem
 
     public class MovesMenuItem : MenuItem
     {

@@ -7,7 +7,7 @@ namespace Axiom
   /// </summary>
   public class MovesList : List<Move>
   {
-    public bool passMovePresent; public MovesList() { passMovePresent = false; }
+    private bool passMovePresent; public MovesList() { passMovePresent = false; }
     public bool PassMovePresent { get { return passMovePresent; } set { passMovePresent = value; } }
     /// <summary>
     /// True only when passing is the single choice, so the pass must be counted in Count.
