@@ -86,7 +86,7 @@ namespace Axiom
         /// </summary>
         public void SelectedIndexChanged(Restart restart)
         {
-            if (disablePlayback == false)
+            if (!disablePlayback)
             {
                 // Make sure the current turn order is the same as the start of turn order
 
