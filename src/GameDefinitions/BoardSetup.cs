@@ -22,28 +22,28 @@ namespace GameDefinitions
 				setups = variant.GameNode.SelectNodes("board-setup/Expr");
 			foreach (XmlNode setup in setups)
 			{
-				XmlNodeList exp = setup.ChildNodes;
-				string playerStr = exp[0].FirstChild.Value;
+				XmlNodeList setupParts = setup.ChildNodes;
+				string playerStr = setupParts[0].FirstChild.Value;
 				Player player = players[playerStr];
 				if (player == null)
 					throw new Exception(string.Format("\"{0}\" found in \"board-setup\" is not a defined player.", playerStr));
 				// Each later child is (pieceType pos pos ...); a single-child group has no squares
 				// and is skipped.
-				for(int i = 1; i < exp.Count; ++i)
+				for(int i = 1; i < setupParts.Count; ++i)
 				{
-					XmlNodeList exp2 = exp[i].ChildNodes;
-					if(exp2.Count > 1)
+					XmlNodeList pieceParts = setupParts[i].ChildNodes;
+					if(pieceParts.Count > 1)
 					{
-						string pieceTypeStr = exp2[0].FirstChild.Value;
+						string pieceTypeStr = pieceParts[0].FirstChild.Value;
 						PieceType pieceType = pieceTypes[pieceTypeStr];
 						if (pieceType == null)
 							throw new Exception(string.Format("\"{0}\" found in \"board-setup\" is not a defined piece type.", pieceTypeStr));
-						for(int j = 1; j < exp2.Count; ++j)
+						for(int j = 1; j < pieceParts.Count; ++j)
 						{
-							string posStr = exp2[j].FirstChild.Value;
+							string posStr = pieceParts[j].FirstChild.Value;
 							// Numeric entries are counts rather than squares, and "off" in first
 							// place marks off-board pieces; neither makes a placement.
-							if (exp2[j].Name != ZRF_Parser.NodeType.Number.ToString() &&
+							if (pieceParts[j].Name != ZRF_Parser.NodeType.Number.ToString() &&
 								!(j==1 && posStr=="off"))
 							{
 								Position position = positions[posStr];
